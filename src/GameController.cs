@@ -68,8 +68,7 @@ public class GameController : MonoBehaviour
     void Start()
     {
         _PlayerTrain.SetActive(true);
-        // stationText uses indexLevel without the -1, so it needs indexLevel + 1 entries.
-        staionTextBar.text = stationText[indexLevel];
+        staionTextBar.text = stationText[indexLevel - 1];
 
         // Every TrackCart in the scene, not only the player's, is put on this level's starting
         // track.
@@ -167,9 +166,10 @@ public class GameController : MonoBehaviour
         GuiControl.ins.nativePnl.SetActive(true);
         LevelUpCanvas.gameObject.SetActive(true);
         yield return new WaitForSeconds(1.5f);
-        // The displayed total adds lavelScore (1200 from Start) but is not written back to
-        // totalScore or PlayerPrefs.
+        // The total adds lavelScore (1200 from Start) to the total read in Start, so saving it again
+        // gives the same total.
         lavelUpScore.text = (totalScore + lavelScore).ToString();
+        PlayerPrefs.SetInt("TotalScore", totalScore + lavelScore);
         yield return new WaitForSeconds(2f);
     }
 
