@@ -45,11 +45,11 @@ public class DropPassanger : MonoBehaviour {
             changeTarget = true;
         }
 
-         // Idle plays on arrival, but Update plays Walk again next frame while thlyUtro stays
-         // true.
+         // On arrival thlyUtro is cleared, so Update stops playing Walk over Idle.
          if(col.gameObject.tag == "dropPoint")
         {
             anim.Play("Idle");
+            _train.thlyUtro = false;
         }
     }
 }

@@ -118,7 +118,7 @@ public class GameController : MonoBehaviour
             }
             foreach (TrainController _passenger in _train)
             {
-                if (_passenger.levelup)
+                if (_passenger.levelup && !levelup)
                 {
                     StartCoroutine(LevelUp_cor(3f));
                 }
@@ -206,7 +206,7 @@ public class GameController : MonoBehaviour
     public void LevelFail(bool levelStatus, float timeToShow)
     {
         StartCoroutine(LavelFaildCor(levelStatus, timeToShow));
-        Controlls(levelStatus);
+        Controlls(false);
     }
 
     public void Controlls(bool Controlls_status)

@@ -50,9 +50,8 @@ public class GameStart : MonoBehaviour
 
     void Update()
     {
-        // GetKey is true on every frame the key is held, so Exit and its sound repeat while Escape
-        // (the Android back button) stays down.
-        if (Input.GetKey(KeyCode.Escape))
+        // Exit runs once for each press of Escape (the Android back button).
+        if (Input.GetKeyDown(KeyCode.Escape))
             Exit();
     }
 

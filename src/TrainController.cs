@@ -11,6 +11,7 @@ public class TrainController : MonoBehaviour
     [Header("Settings :")]
     [Space]
     TrackCart playerTrain;
+    Track lastTrack;
 
     public bool BehJao;
 
@@ -180,23 +181,25 @@ public class TrainController : MonoBehaviour
             }
         }
 
-        if (playerTrain._currentTrack == _stopTracks[indexLevel - 1])
+        // The stop and subway tracks act once, on the frame the cart arrives on them.
+        if (playerTrain._currentTrack == _stopTracks[indexLevel - 1] && playerTrain._currentTrack != lastTrack)
         {
             EmergencyBrakeEnter();
             CameraSwithch(false, true, false);
             StartCoroutine(drop_cor(4.0f));
         }
-        if (playerTrain._currentTrack == _subwayPoint)
+        if (playerTrain._currentTrack == _subwayPoint && playerTrain._currentTrack != lastTrack)
         {
             StartCoroutine(SubWayScene_cor(5.0f));
         }
+        lastTrack = playerTrain._currentTrack;
 
         Vector3 velo = playerRB.velocity;
         float forwardDotProduct = Vector3.Dot(transform.forward, velo);
         if (forwardDotProduct < 0.0f)
         {
 
-            velo = Vector3.zero;
+            playerRB.velocity = Vector3.zero;
 
         }
         if (canControll)
@@ -334,6 +337,7 @@ public class TrainController : MonoBehaviour
                     speed2.text = "0";
                     Controlls_Active(no);
                     _controller.LevelFail(yes, 4.0f);
+                    break;
                 }
             }
 
@@ -347,10 +351,10 @@ public class TrainController : MonoBehaviour
 
         if (trig.gameObject.tag == "stop")
         {
-            // After 1 s the train is frozen and the first object found with the stop tag is
-            // hidden. levelup is then set.
+            // After 1 s the train is frozen and the stop trigger it entered is hidden. levelup is
+            // then set.
             playerRB.AddForce(Vector3.back * 200);
-            StartCoroutine(trainStop_cor(1f, GameObject.FindGameObjectWithTag("stop")));
+            StartCoroutine(trainStop_cor(1f, trig.gameObject));
             foreach (var t in _totalTrack)
             {
                 t.acceleration.targetSpeed = 0;

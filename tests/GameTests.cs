@@ -221,9 +221,11 @@ public class GameTests
         Run("wait 3.5");
         Assert.Equal("Turn", CartTrack().gameObject.name);
         Assert.False(Shown("TurnButton"));
-        Run("wait 5.1");
+        Run("wait 1.5");
         Assert.False(Shown("SubwayCamera"));
         Assert.True(Shown("MainCamera"));
+        Run("click GameController.frontCam");
+        Assert.False(Shown("MainCamera"));
     }
 
     [Fact]
@@ -238,6 +240,8 @@ public class GameTests
         Assert.Equal(0, CartTrack().acceleration.targetSpeed);
         Assert.True(Shown("FrontCamera"));
         Assert.False(Shown("Controls"));
+        Run("click GameController.minCam");
+        Assert.True(Shown("MainCamera"));
 
         Run("wait 4");
         Assert.True(Shown("DropPassenger"));
@@ -258,6 +262,8 @@ public class GameTests
         Assert.False(Shown("Controls"));
         Run("wait 3.1");
         Assert.True(Shown("LevelUpCanvas"));
+        Run("click GuiControl.Pause", "click GuiControl.Resume");
+        Assert.False(Shown("NativePanel"));
     }
 
     [Fact]
@@ -270,6 +276,7 @@ public class GameTests
         Assert.False(Shown("LevelFailCanvas"));
         Run("wait 2");
         Assert.True(Shown("LevelFailCanvas"));
+        Assert.False(Shown("Controls"));
 
         PlayLevel(1);
         Board();
@@ -284,7 +291,8 @@ public class GameTests
         Board();
         Run("slide Acceleration 1", "slide Brake 1", "wait 15", "enter Train Fall");
         Assert.Equal("DeadEnd", CartTrack().gameObject.name);
-        Assert.Equal("0 kmp", TextOf("Speed"));
+        Assert.Equal("0 kmp", Find<TrainController>().speed.text);
+        Assert.False(Shown("Controls"));
         Run("wait 5.1");
         Assert.True(Shown("LevelFailCanvas"));
         Assert.Equal("0", TextOf("LevelFailScore"));

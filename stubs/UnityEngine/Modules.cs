@@ -15,7 +15,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKey(KeyCode key) => Host.keys.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => Host.keys.Contains(key);
     }
 
     public static class PlayerPrefs
