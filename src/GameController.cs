@@ -116,9 +116,9 @@ public class GameController : MonoBehaviour
                // levelup or levelFail is set.
                timeText.text = convertToHHMMSS(interval);
             }
-            foreach (TrainController _passenger in _train)
+            foreach (TrainController train in _train)
             {
-                if (_passenger.levelup && !levelup)
+                if (train.levelup && !levelup)
                 {
                     StartCoroutine(LevelUp_cor(3f));
                 }
@@ -138,13 +138,13 @@ public class GameController : MonoBehaviour
         interval -= Time.deltaTime;
         sec = Mathf.FloorToInt(interval);
 
-        float mili = seconds % 60;
+        float secs = seconds % 60;
         float minutes = Mathf.Floor((seconds % 3600) / 60);
         float hours = Mathf.Floor(seconds / 3600);
 
         string hourText = hours != 0 ? DoubleDigitFormat((uint) hours) + ":" : string.Empty;
         string minuteText = minutes > 0 ? DoubleDigitFormat((uint) minutes) : "00";
-        string secondText = (mili > 0 ? ":" + DoubleDigitFormat((uint)mili) : ":00");
+        string secondText = (secs > 0 ? ":" + DoubleDigitFormat((uint)secs) : ":00");
 
         return hourText + minuteText + secondText;
 
@@ -179,9 +179,9 @@ public class GameController : MonoBehaviour
         // levelFail is set only after the delay, so the clock text may still update during it.
         levelFail = true;
         pause_Btn.gameObject.SetActive(false);
-        foreach (TrainController _pass in _train)
+        foreach (TrainController train in _train)
         {
-            _pass.controlls_inActive(false);
+            train.controlls_inActive(false);
         }
         yield return new WaitForSeconds(1f);
         GuiControl.ins.nativePnl.SetActive(true);
