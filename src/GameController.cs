@@ -42,7 +42,7 @@ public class GameController : MonoBehaviour
     private bool levelFail;
     public GameObject trainControlls;
     public GameObject Dashbord;
-    private AudioSource clip;
+    private AudioSource audioSource;
     public AudioClip levelUpMusic;
     public AudioClip levelFailMusic;
     public AudioClip trainHorn;
@@ -86,7 +86,7 @@ public class GameController : MonoBehaviour
         _levels[indexLevel - 1].SetActive(true);
 
         _train = (TrainController[])FindObjectsOfType(typeof(TrainController));
-        clip = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
         // Seconds left in the countdown.
         interval = mytime[indexLevel-1];
 
@@ -215,7 +215,7 @@ public class GameController : MonoBehaviour
     }
 	public void TrainHorn()
     {
-		clip.PlayOneShot(trainHorn);
+		audioSource.PlayOneShot(trainHorn);
     }
     public void minCam()
     {

@@ -80,7 +80,7 @@ public class TrainController : MonoBehaviour
     public bool thlyUtro;
 
     bool no = false;
-    AudioSource clip;
+    AudioSource audioSource;
     public AudioClip trinTurn_music;
     public AudioClip warning_music;
     public Transform m_TrainSound;
@@ -127,7 +127,7 @@ public class TrainController : MonoBehaviour
 
         speed_Warning.gameObject.SetActive(no);
 
-        clip = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
         // The engine sound stays off until the accelerator passes 0.3. It is turned off again only
         // on a fall or at the end station.
         m_TrainSound.GetComponent<AudioSource>().enabled = false;
@@ -442,7 +442,7 @@ public class TrainController : MonoBehaviour
 
     IEnumerator SpeedWarning_cor(float _time)
     {
-        clip.PlayOneShot(warning_music);
+        audioSource.PlayOneShot(warning_music);
         speed_Warning.gameObject.SetActive(true);
         yield return new WaitForSeconds(_time);
         speed_Warning.gameObject.SetActive(false);
@@ -487,7 +487,7 @@ public class TrainController : MonoBehaviour
     }
     IEnumerator warning_cor(float offTime, GameObject warningToShow)
     {
-        clip.PlayOneShot(warning_music);
+        audioSource.PlayOneShot(warning_music);
         warningToShow.SetActive(true);
         yield return new WaitForSeconds(offTime);
         warningToShow.SetActive(false);
