@@ -168,14 +168,14 @@ public class TrainController : MonoBehaviour
             }
             else
             {
-                playerRB.velocity = new Vector3(0, 0, 0);
+                playerRB.velocity = Vector3.zero;
                 acceleration_slider.value = 0;
                 brake_slider.value = 0;
             }
             // After 2 s of braking the train is stopped whatever its speed.
             if (BrakeTimer >= 2.0f)
             {
-                playerRB.velocity = new Vector3(0, 0, 0);
+                playerRB.velocity = Vector3.zero;
                 acceleration_slider.value = 0;
                 brake_slider.value = 0;
             }
@@ -194,8 +194,7 @@ public class TrainController : MonoBehaviour
         }
         lastTrack = playerTrain._currentTrack;
 
-        Vector3 velo = playerRB.velocity;
-        float forwardDotProduct = Vector3.Dot(transform.forward, velo);
+        float forwardDotProduct = Vector3.Dot(transform.forward, playerRB.velocity);
         if (forwardDotProduct < 0.0f)
         {
 
@@ -499,10 +498,9 @@ public class TrainController : MonoBehaviour
     IEnumerator doorOpen_cor(float doorTime, float sitTime)
     {
         yield return new WaitForSeconds(doorTime);
-        Animator[] temp = GetComponentsInChildren<Animator>();
-        foreach (var p in temp)
+        foreach (var animator in GetComponentsInChildren<Animator>())
         {
-            p.SetBool("B open", true);
+            animator.SetBool("B open", true);
         }
         GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
         yield return new WaitForSeconds(sitTime);
@@ -513,10 +511,7 @@ public class TrainController : MonoBehaviour
     {
         bool isSit = _controller._levels[indexLevel - 1].GetComponentInChildren<LastPassenger>().isSit;
         print("controlls 2" + isSit);
-        yield return new WaitUntil(() => {
-            bool a = true;
-            return isSit == a;
-        });
+        yield return new WaitUntil(() => isSit);
         CameraSwithch(true, false, true);
 
     }
